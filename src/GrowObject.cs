@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public delegate void FruitAction();
+
 /// <summary>
 /// Grows an object in random steps each time Grow is called. It can swap to a final model, and once
 /// grown it runs its fruit action.

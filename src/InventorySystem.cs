@@ -91,7 +91,7 @@ public class InventorySystem : MonoBehaviour
     //Drop item
     public GameObject Drop(Slot selected_slot, int quantity= -1)
     {
-        // A quantity of -1 means the whole stack. With a stack of 5, Drop(slot, 2) returns a new
+        // A quantity of -1, or more than the stack holds, means the whole stack. With a stack of 5, Drop(slot, 2) returns a new
         // object holding 2 at this inventory's position and leaves 3 in the slot. Drop(slot)
         // returns all 5 and frees the slot. The slot must hold an item.
         if (selected_slot != null)
@@ -100,7 +100,7 @@ public class InventorySystem : MonoBehaviour
             // destroys the slot's own item object.
             Item item = selected_slot.item.GetClone();
 
-            if (quantity == -1)
+            if (quantity == -1 || quantity > selected_slot.item.quantity)
                 quantity = selected_slot.item.quantity;
 
             if (selected_slot.TookItem(quantity))

@@ -42,6 +42,7 @@ public class InventorySystemImp : MonoBehaviour
         // only flips isOpen.
         inventory.OpenMethod = new Action(OpenMethod);
         inventory.CloseMethod = new Action(CloseMethod);
+        inventory.UseItemMethod = new Action(UseItemMethod);
 
         i18n = I18n.instance;
     }
@@ -219,6 +220,27 @@ public class InventorySystemImp : MonoBehaviour
 
 
 }
+//Item on the world, set up for the castaway's inventory from its LittleWorldObject
+public class AddItemInventoryImp : AddItem
+{
+    void Awake()
+    {
+        SetItem(GetComponent<LittleWorldObject>());
+    }
+
+    public void SetItem(LittleWorldObject lwo)
+    {
+        item = GetComponent<Item>();
+        item.item_name = lwo.name_lwo;
+        item.item_description = lwo.info_text;
+        item.picture = lwo.inventoryImage;
+        item.stackable = lwo.stackable;
+        item.quantity = lwo.quantity;
+        item.prefab = LWOManager.instance.getLWO(lwo.name_lwo);
+        inventory = InventorySystem.instance;
+    }
+}
+
 //Method To Execute
 public static class ItemMethods
 {

@@ -71,6 +71,7 @@ public class MenuController : MonoBehaviour
 
   public void getButton( string btn)
   {
+    assigned = bt.getButton(btn);
   }
 
   void Update()

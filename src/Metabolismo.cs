@@ -56,7 +56,7 @@ public class Metabolismo : MonoBehaviour
       if (alimentacion > 0  && hidratacion > 0 && vida < 100)
       {
         float regain = ((alimentacion + hidratacion)/2f)*0.10f;
-        vida += regain > 100 ? 100 : regain;
+        vida = vida + regain > 100 ? 100 : vida + regain;
       }
 
 

@@ -5,11 +5,11 @@ public class UnityAds : MonoBehaviour {
     public int per_day = 50;
 
     /// <summary>
-    /// Ads are shown unless the "ads_free" pref is set to something other than zero; a missing pref
+    /// Ads are shown unless the "no_ads" pref is saved as something other than zero; a missing pref
     /// counts as zero.
     /// </summary>
     public bool ShouldShowAd () {
-		return PlayerPrefsUtil.LoadSafe<int>("ads_free", 0)  == 0 ? true : false;
+		return PlayerPrefsUtil.LoadSafe("no_ads", 0)  == 0 ? true : false;
 	}
 
     /// <summary>
