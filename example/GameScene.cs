@@ -145,12 +145,12 @@ public static partial class Host
         foreach (var g in new[] { pause, graphics, settings, game.menu_capsule }) g.SetActive(false);
         Place("wood", 2, 0);
         Place("wood", 2, 1, "wood (1)");
-        Place("stone", -2, 0);
-        Place("stone", -2, 1, "stone (1)");
-        Place("stone_axe", 0, 2);
-        Place("fruit", 0, -2);
-        Place("bottle_of_water_empty", 1.5f, -1.5f);
-        Place("meds", -1.5f, -1.5f);
+        Place("stone", 2, -1);
+        Place("stone", 3, -1, "stone (1)");
+        Place("stone_axe", 3, 1);
+        Place("fruit", 3, 0);
+        Place("bottle_of_water_empty", 2.5f, -2);
+        Place("meds", 2.5f, 2);
         Events(resume.gameObject);
         i18n.i18n_txt.AddRange(i18n_texts);
     }
