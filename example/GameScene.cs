@@ -151,8 +151,30 @@ public static partial class Host
         Place("fruit", 3, 0);
         Place("bottle_of_water_empty", 2.5f, -2);
         Place("meds", 2.5f, 2);
+        World(gc.GetComponent<Respawn>());
         Events(resume.gameObject);
         i18n.i18n_txt.AddRange(i18n_texts);
+    }
+
+    /// <summary>What the world jobs act on: a tree, a rock, a water surface, a seed spawner and the respawn places.</summary>
+    static void World(Respawn respawn)
+    {
+        UnityEngine.Object.Instantiate(tree_prefab, Surface(-2.5f, 0, 1), Quaternion.identity).name = "tree";
+        var rock = Go("rock", null, Surface(-3, -3, 0.8f));
+        Add<MeshFilter>(rock);
+        Add<MeshCollider>(rock, c => c.radius = 0.8f);
+        Add<LittleWorldObject>(rock, l => { l.name_lwo = "rock"; l.resource_name = LittleWorldObject.lwo_resource_name.stone; l.resource_value = 100; l.divided_pieces_lwo = "stone"; });
+        Add<MiningResource>(rock, m =>
+        {
+            m.piece_prefab = Prefab("stone");
+            m.parts = new List<GameObject>();
+            for (int i = 1; i <= 4; i++) m.parts.Add(Go("part" + i, rock.transform));
+            foreach (var part in m.parts) Add<MeshFilter>(part, f => f.sharedMesh = new Mesh { name = part.name });
+        });
+        Add<SphereCollider>(Go("Water", null, Surface(0, -4, 0), null, 4), c => { c.radius = 1f; c.isTrigger = true; });
+        Add<Seed>(Go("SeedSpawner", null, Surface(-3, 4, 0)), s => { s.lwo = Prefab("seed"); s.expiration_days = 2; s.randomize_period = false; });
+        respawn.respawn_prefabs.AddRange(new[] { "wood", "stone", "fruit" }.Select(Prefab));
+        respawn.resp_pos.AddRange(new[] { Surface(10, 10, 0.3f), Surface(-10, 10, 0.3f), Surface(10, -10, 0.3f) });
     }
 
     static void CraftPanel(Transform parent)

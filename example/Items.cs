@@ -9,6 +9,7 @@ using Res = LittleWorldObject.lwo_resource_name;
 public static partial class Host
 {
     const string lwo_path = "Prefabs/LittleWorldObjects";
+    static GameObject tree_prefab;
     static readonly string[] craftable = { "stone_axe", "campfire", "storage_box" };
 
     static AnimationClipInfo Clip(string parameter, string tag, float length, string end = null, Vector3 offset = default) =>
@@ -52,8 +53,24 @@ public static partial class Host
         Lwo("bottle_of_water_empty", Kind.resource, Res.water, 0, "", l => l.can_use = true, bottle, g => Add<BottleOfWater>(g));
         Lwo("bottle_of_water_full", Kind.resource, Res.water, 30, "", l => l.can_use = true, bottle, g => Add<BottleOfWater>(g));
         Lwo("meds", Kind.resource, Res.none, 30, "", l => l.can_use = true, eat, g => Add<Meds>(g));
+        var tree = tree_prefab = Engine.BuildAsset(() =>
+        {
+            var g = Go("tree", null, default, "flora");
+            Add<SphereCollider>(g, c => c.radius = 1f);
+            Add<MeshRenderer>(g);
+            Add<LittleWorldObject>(g, l => { l.name_lwo = "tree"; l.resource_name = Res.wood; l.divided_pieces_lwo = "wood"; });
+            Add<GrowObject>(g, o => { o.can_grow = true; o.end_grow = 1.5f; o.end_model = g; });
+            Add<Fruit>(g, f => f.fruit_prefab = Prefab("fruit"));
+            return g;
+        });
+        Lwo("seed", Kind.resource, Res.plantae, 0, "", null, new[] { Clip("attack", "Attack", 0.5f, "UseItemMethod") }, g =>
+        {
+            g.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+            Add<Plantae>(g);
+            Add<GrowObject>(g, o => { o.can_grow = true; o.can_model_change = true; o.end_model = tree; o.enabled = false; });
+        });
         Lwo("arrow", Kind.weapon, Res.none, 0, "", l => { l.damage_wood = 5; l.damage_stone = 5; l.damage_enemy = 25; }, null, g => Add<Arrow>(g));
-        Lwo("campfire", Kind.structure, Res.none, 0, "woodx3 stonex1", l => { l.stackable = false; l.placeable = true; }, null, g =>
+        Lwo("campfire", Kind.structure, Res.none, 0, "woodx3 stonex1", l => { l.stackable = false; l.placeable = true; l.damage_wood = 10; }, null, g =>
         {
             Add<Placeable>(g);
             Add<Campfire>(g);
@@ -87,16 +104,17 @@ public static partial class Host
     }
 
     /// <summary>A copy of an item prefab lying on the planet at (x, z) near the top.</summary>
-    public static GameObject Place(string lwo, float x, float z, string name = null)
+    public static GameObject Place(string lwo, float x, float z, string name = null, float height = 0.3f)
     {
-        var prefab = Resources.LoadAll(lwo_path, typeof(GameObject)).Cast<GameObject>().First(p => p.name == lwo);
-        var g = UnityEngine.Object.Instantiate(prefab, Surface(x, z, 0.3f), Quaternion.identity);
+        var g = UnityEngine.Object.Instantiate(Prefab(lwo), Surface(x, z, height), Quaternion.identity);
         g.name = name ?? lwo;
         g.tag = "world_object";
         return g;
     }
 
-    static Vector3 Surface(float x, float z, float height) => new Vector3(x, planet_radius, z).normalized * (planet_radius + height);
+    static GameObject Prefab(string lwo) => Resources.LoadAll(lwo_path, typeof(GameObject)).Cast<GameObject>().First(p => p.name == lwo);
+
+    public static Vector3 Surface(float x, float z, float height) => new Vector3(x, planet_radius, z).normalized * (planet_radius + height);
 
     static void CraftItems(Craft craft)
     {

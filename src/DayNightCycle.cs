@@ -51,6 +51,7 @@ public class DayNightCycle : MonoBehaviour {
                     horas = 0;
                      Debug.Log(" dia " + dias);
                      GrowPlants();
+                     GetComponent<Respawn>().RespawnObjects();
                 }
             }
         

@@ -70,5 +70,6 @@ public class Seed : MonoBehaviour
 
 
         yield return new WaitForSeconds(DayNightCycle.instance.seg_hora * 24);
+        StartCoroutine(this.CheckSpawn());
     }
 }

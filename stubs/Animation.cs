@@ -5,6 +5,7 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>What an animation clip of the art does: started by a parameter, tagged, ending with its event.</summary>
+    [System.Serializable]
     public class AnimationClipInfo
     {
         public string parameter, tag, end_message;

@@ -282,6 +282,11 @@ namespace UnityEngine
                 if (value is Object o && map.TryGetValue(o, out var m)) result = m;
                 return true;
             }
+            if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
+            {
+                result = value == null ? null : typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+                return true;
+            }
             if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
             {
                 result = ((Events.UnityEventBase)value)?.CopyPersistent(map);

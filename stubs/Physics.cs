@@ -31,8 +31,8 @@ namespace UnityEngine
         public void MovePosition(Vector3 p) => transform.position = p;
         public void Sleep() => velocity = Vector3.zero;
 
-        // A body moves on its own only at the root; a parented one is carried by its parent.
-        internal bool Moves => !isKinematic && transform.parent == null;
+        // A body moves on its own only at the root and unfrozen; a parented one is carried by its parent.
+        internal bool Moves => !isKinematic && transform.parent == null && (constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition;
     }
 
     public class Collider : Component
