@@ -112,6 +112,7 @@ public static partial class Host
         Btn("graphics", pause.transform, game, "Settings", 1, "graphics");
         Btn("game-settings", pause.transform, game, "Settings", 2, "game_settings");
         Btn("exit", pause.transform, game, "Exit", null, "exit");
+        Btn("save", pause.transform, gc.GetComponent<SavedGame>(), "Save", null, "save");
         foreach (Transform b in pause.transform) Add<StartButtonInGame>(b.gameObject);
 
         var graphics = Go("GraphicsSettings");
@@ -152,6 +153,8 @@ public static partial class Host
         Place("bottle_of_water_empty", 2.5f, -2);
         Place("meds", 2.5f, 2);
         World(gc.GetComponent<Respawn>());
+        Npc(fp.transform);
+        DeveloperTools(planet);
         Events(resume.gameObject);
         i18n.i18n_txt.AddRange(i18n_texts);
     }
@@ -175,6 +178,46 @@ public static partial class Host
         Add<Seed>(Go("SeedSpawner", null, Surface(-3, 4, 0)), s => { s.lwo = Prefab("seed"); s.expiration_days = 2; s.randomize_period = false; });
         respawn.respawn_prefabs.AddRange(new[] { "wood", "stone", "fruit" }.Select(Prefab));
         respawn.resp_pos.AddRange(new[] { Surface(10, 10, 0.3f), Surface(-10, 10, 0.3f), Surface(10, -10, 0.3f) });
+    }
+
+    static void Npc(Transform player)
+    {
+        var npc = Go("NPC", null, Surface(-6, 6, 0.5f));
+        Add<SphereCollider>(npc);
+        Add<Rigidbody>(npc, r => { r.isKinematic = true; r.useGravity = false; });
+        Add<Animator>(npc);
+        Add<UnityEngine.AI.NavMeshAgent>(npc, a => a.stoppingDistance = 0.5f);
+        Add<NPC_AI>(npc, n => { n.patrol_points = new List<Vector3>(); n.attack_distance = 2; n.target = player; });
+    }
+
+    /// <summary>Each developer tool where it acts.</summary>
+    static void DeveloperTools(GameObject planet)
+    {
+        Add<MeshFilter>(planet, f => f.sharedMesh = new Mesh { name = "planet" });
+        Add<NavMeshSourceTag>(planet);
+        Add<RandomizeScale>(GameObject.Find("rock"));
+        Add<lwotest>(Go("lwotest"), t => t.lwo_name = "wood");
+
+        var sensor = Go("WoodSensor", null, Surface(6, -6, 0.5f));
+        Add<SphereCollider>(sensor, c => c.isTrigger = true);
+        Add<Rigidbody>(sensor, r => { r.isKinematic = true; r.useGravity = false; });
+        Add<Test>(sensor);
+        Add<SphereCollider>(Go("log", null, Surface(6.5f, -6, 0.5f), "wood"));
+
+        Add<TerrainValidator>(Go("TerrainValidator", null, Surface(-6, -6, -0.5f))).gameObject.AddComponent<SphereCollider>().radius = 1;
+
+        var attractor = Go("Attractor", null, new Vector3(0, 150, 0));
+        var pulled = Go("Attracted", attractor.transform, new Vector3(5, 0, 0));
+        pulled.transform.SetParent(null);
+        Add<Rigidbody>(pulled, r => r.useGravity = false);
+        Add<Attracted>(attractor, a => a.attracted = pulled);
+
+        var body = Go("OldPlayer", null, new Vector3(0, -150, 0));
+        Add<Rigidbody>(body, r => r.useGravity = false);
+        Add<FPController>(body, f => f.cm = Add<Camera>(Go("camera", body.transform, new Vector3(0, 0.8f, 0))));
+
+        var debugger = Go("Debugger");
+        Add<DebuggerText>(debugger, d => { d.go = debugger; d.ui_text = Label("text", debugger.transform); });
     }
 
     static void CraftPanel(Transform parent)

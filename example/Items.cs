@@ -34,7 +34,7 @@ public static partial class Host
         });
         flags?.Invoke(lwo);
         Add<Item>(g);
-        Add<AddItemInventoryImp>(g);
+        Add<AddItemInventoryImp>(g, a => a.enabled = !lwo.placeable);
         Add<Animator>(g, a => a.clips = (clips ?? new AnimationClipInfo[0]).ToList());
         kind?.Invoke(g);
         Resources.Register(lwo_path, g);

@@ -57,7 +57,7 @@ public static partial class Host
                 Engine.Frame();
                 break;
             case "axis":
-                Input.SetAxis(w[1], Seconds(w[2]));
+                Input.SetAxis(string.Join(" ", w.Skip(1).SkipLast(1)), Seconds(w[w.Length - 1]));
                 break;
             case "tilt":
                 Input.acceleration = new Vector3(0, Seconds(w[1]), 0);
@@ -172,6 +172,12 @@ public static partial class Host
         Btn("controls", main.transform, menu, "showMenu", "controls", "controls");
         Btn("exit", main.transform, menu, "Exit", null, "exit");
         foreach (Transform b in main.transform) Add<StartButton>(b.gameObject);
+        Btn("key-tester", main.transform, menu, "showMenu", "key-tester", "key_tester");
+        var world = Go("WorldController");
+        var saved = Add<SavedGame>(world);
+        Add<WorldController>(world, w => w.saved_games = new List<SavedGame> { saved });
+        var slot = Btn("saved-game", main.transform, null, null, null, "saved_game");
+        Add<SavedGameSlot>(slot.gameObject, s => { s.saved_game_name = saved.file_name; s.button = slot; });
 
         var settings = Go("settings", canvas.transform);
         menu.fpsSwitch = Tog("fps", settings.transform);
@@ -194,9 +200,14 @@ public static partial class Host
         Btn("default", menu.PopUp.transform, menu, "defaultButton", null, "default");
         menu.PopUp.SetActive(false);
 
-        menu.menus = new List<GameObject> { main, settings, controls };
+        var tester = Go("key-tester", canvas.transform);
+        Add<SettingsController>(tester, k => k.keypressed = Label("key", tester.transform));
+        Btn("back", tester.transform, menu, "showMenu", "main", "back");
+
+        menu.menus = new List<GameObject> { main, settings, controls, tester };
         settings.SetActive(false);
         controls.SetActive(false);
+        tester.SetActive(false);
         Events(play.gameObject);
         i18n.i18n_txt.AddRange(i18n_texts);
     }

@@ -52,6 +52,8 @@ public class Placeable : MonoBehaviour {
       {
         new_obj.GetComponent<GravityBody>().enabled = true;
       }
+
+      new_obj.SendMessage("wasPlaced", SendMessageOptions.DontRequireReceiver);
     }
   }
 }

@@ -18,6 +18,13 @@ public class SavedGameSlot : MonoBehaviour {
 	}
 
 	public void LoadGame() {
+		if (CheckIfSavedGameExists()) {
+			foreach (SavedGame saved_game in WorldController.instance.saved_games) {
+				if (saved_game.file_name == saved_game_name) {
+					saved_game.Load();
+				}
+			}
+		}
     }
 
     /// <summary>

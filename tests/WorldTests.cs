@@ -17,11 +17,10 @@ public class WorldTests : GameTest
         body = Get<Metabolismo>("FP");
     }
 
-    /// <summary>Picks an item up into the empty inventory and puts it in the hands.</summary>
+    /// <summary>Puts an item into the empty inventory and then in the hands.</summary>
     static void Hold(string item)
     {
-        if (!Find(item)) Host.Place(item, 5, 5);
-        Click(item);
+        Inventory.Grab((Find(item) ?? Host.Place(item, 5, 5)).GetComponent<Item>());
         Click("InventarioUI/Inventario/slot1");
         Click("InventarioUI/info/equip");
     }
