@@ -287,7 +287,7 @@ public class FirstPersonController : MonoBehaviour
         this.inventoryTimer = 0;
         // The held item is used only with the inventory closed, an item in the slot, and the Gvr
         // pointer not pointing.
-        if (!this.inventoryOpen && this.inventoryComponent.slot_in_use.item != null && !GvrPointerInputModule.instance.isPointing())
+        if (!this.inventoryComponent.isOpen && this.inventoryComponent.slot_in_use.item != null && !GvrPointerInputModule.instance.isPointing())
         {
             this.inventoryComponent.slot_in_use.item.gameObject.GetComponent<LittleWorldObject>().Action();
         }

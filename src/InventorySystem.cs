@@ -623,7 +623,6 @@ public class Slot : MonoBehaviour
             item = null;
         }
 
-        item_name = null;
         UpdateUI();
 
     }

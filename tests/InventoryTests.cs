@@ -50,10 +50,16 @@ public class InventoryTests : GameTest
         var hands = Find("FP/Main Camera/hands").transform;
         Assert.Equal("stone_axe", hands.GetChild(0).GetComponent<Item>().item_name);
         Assert.Equal(LayerMask.NameToLayer("hands"), hands.GetChild(0).gameObject.layer);
+        var swing = hands.GetChild(0).GetComponent<Animator>();
+        Do("key Joystick1Button4", "key Joystick1Button0");
+        Assert.False(swing.GetCurrentAnimatorStateInfo(0).IsTag("Attack"));
+        Do("key Joystick1Button4", "key Joystick1Button0");
+        Assert.True(swing.GetCurrentAnimatorStateInfo(0).IsTag("Attack"));
 
         Click("InventarioUI/Inventario/slot2");
         Click("InventarioUI/info/drop");
         Assert.Equal(0, Inventory.CountItem("fruit"));
+        Assert.Equal("", Get<Text>("InventarioUI/Inventario/slot2/name").text);
         var dropped = GameObject.FindObjectsOfType<Food>().Single().gameObject;
         Do("wait 3");
         Assert.InRange(dropped.transform.position.magnitude, Host.planet_radius, Host.planet_radius + 0.35f);
