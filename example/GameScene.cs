@@ -62,7 +62,7 @@ public static partial class Host
         Add<Animator>(fp);
         var cam = Go("Main Camera", fp.transform, new Vector3(0, 0.8f, 0), "MainCamera");
         Add<Camera>(cam);
-        var hands = Go("hands", cam.transform, new Vector3(0.3f, -0.3f, 0.5f), "hands");
+        var hands = Go("hands", cam.transform, new Vector3(0.3f, -0.3f, 0.1f), "hands");
         Add<GvrReticlePointer>(Go("reticle", cam.transform, new Vector3(0, 0, 1), "reticle"));
         var ui_target = Go("UITarget", fp.transform, new Vector3(0, 1, 2));
         cycle.sol = sun.transform;
@@ -162,8 +162,8 @@ public static partial class Host
     /// <summary>What the world jobs act on: a tree, a rock, a water surface, a seed spawner and the respawn places.</summary>
     static void World(Respawn respawn)
     {
-        UnityEngine.Object.Instantiate(tree_prefab, Surface(-2.5f, 0, 1), Quaternion.identity).name = "tree";
-        var rock = Go("rock", null, Surface(-3, -3, 0.8f));
+        UnityEngine.Object.Instantiate(tree_prefab, Surface(0, 4.5f, 1), Quaternion.identity).name = "tree";
+        var rock = Go("rock", null, Surface(-3, 4.5f, 0.8f));
         Add<MeshFilter>(rock);
         Add<MeshCollider>(rock, c => c.radius = 0.8f);
         Add<LittleWorldObject>(rock, l => { l.name_lwo = "rock"; l.resource_name = LittleWorldObject.lwo_resource_name.stone; l.resource_value = 100; l.divided_pieces_lwo = "stone"; });

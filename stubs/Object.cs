@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string _name = "";
+        [NonSerialized] readonly int id = ++count;
+        static int count;
         public virtual string name { get => _name; set => _name = value; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -20,7 +22,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => id;
         public override string ToString() => name;
 
         public static void Destroy(Object obj, float t = 0f)

@@ -142,8 +142,11 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (!trigger)
                     {
-                        if (ra != null && ra.Moves) PushOut(ra, b.transform.position, reach, a.transform.position);
-                        else if (rb != null && rb.Moves) PushOut(rb, a.transform.position, reach, b.transform.position);
+                        bool ma = ra != null && ra.Moves, mb = rb != null && rb.Moves;
+                        float share = ma && mb ? rb.mass / (ra.mass + rb.mass) : 1f;
+                        Vector3 pa = a.transform.position, pb = b.transform.position;
+                        if (ma) PushOut(ra, pb, reach, pa, share);
+                        if (mb) PushOut(rb, pa, reach, pb, ma ? 1f - share : 1f);
                     }
                 }
 
@@ -160,12 +163,12 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Moves the body's centre out to the other sphere's surface and takes away its speed into it.</summary>
-        static void PushOut(Rigidbody body, Vector3 other, float reach, Vector3 centre)
+        /// <summary>Moves the body its share of the way out of the other sphere and takes away its speed into it.</summary>
+        static void PushOut(Rigidbody body, Vector3 other, float reach, Vector3 centre, float share)
         {
             Vector3 n = (centre - other).normalized;
             if (n == Vector3.zero) n = Vector3.up;
-            if ((centre - other).magnitude < reach) body.position += n * (reach - (centre - other).magnitude);
+            if ((centre - other).magnitude < reach) body.position += n * (reach - (centre - other).magnitude) * share;
             float into = Vector3.Dot(body.velocity, n);
             if (into < 0) body.velocity -= n * into;
         }

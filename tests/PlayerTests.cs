@@ -21,12 +21,12 @@ public class PlayerTests : GameTest
     public void Joystick_walks_and_runs_and_jump_lifts_the_player_who_lands_upright()
     {
         Vector3 start = fp.position;
-        Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 0.5");
+        Do("axis Vertical -1", "wait 1", "axis Vertical 0", "wait 0.5");
         Assert.InRange(Vector3.Distance(start, fp.position), 4.5f, 7f);
         Assert.InRange(Height, surface - 0.05f, surface + 0.05f);
         Assert.True(Vector3.Dot(fp.up, fp.position.normalized) > 0.999f);
         start = fp.position;
-        Do("axis Vertical 1", "hold Joystick1Button2 1", "axis Vertical 0", "wait 0.5");
+        Do("axis Vertical -1", "hold Joystick1Button2 1", "axis Vertical 0", "wait 0.5");
         Assert.InRange(Vector3.Distance(start, fp.position), 11f, 18f);
         Do("key Joystick1Button1", "wait 0.2");
         Assert.True(Height > surface + 0.4f);

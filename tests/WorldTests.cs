@@ -38,8 +38,7 @@ public class WorldTests : GameTest
     {
         Hold("stone_axe");
         var tree = Get<LittleWorldObject>("tree");
-        Face(tree.transform.position);
-        Do("key Joystick1Button0", "wait 0.6");
+        Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 0.5", "key Joystick1Button0", "wait 0.6");
         Assert.Equal(90, tree.health);
         Assert.Equal(1, Count<Item>(i => i.item_name == "wood" && i.quantity == 10));
         for (int i = 0; i < 9; i++) Do("key Joystick1Button0", "wait 0.6");
@@ -48,7 +47,7 @@ public class WorldTests : GameTest
 
         var rock = Get<LittleWorldObject>("rock");
         Face(rock.transform.position);
-        fp.position = rock.transform.position + (fp.position - rock.transform.position).normalized * 2.3f;
+        fp.position = rock.transform.position + (fp.position - rock.transform.position).normalized * 2f;
         Face(rock.transform.position);
         for (int i = 0; i < 3; i++) Do("key Joystick1Button0", "wait 0.6");
         Assert.Equal(70, rock.health);
@@ -194,7 +193,7 @@ public class WorldTests : GameTest
     public void Arrows_stick_in_what_they_hit_and_damage_it()
     {
         var tree = Get<LittleWorldObject>("tree");
-        var arrow = Host.Place("arrow", -1, 0, "arrow", 1f);
+        var arrow = Host.Place("arrow", 0, 2.5f, "arrow", 1f);
         arrow.GetComponent<Rigidbody>().velocity = (tree.transform.position - arrow.transform.position).normalized * 10;
         Do("wait 0.2");
         Assert.Same(tree.transform, arrow.transform.parent);
