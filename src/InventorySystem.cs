@@ -91,9 +91,9 @@ public class InventorySystem : MonoBehaviour
     //Drop item
     public GameObject Drop(Slot selected_slot, int quantity= -1)
     {
-        // A quantity of -1, or more than the stack holds, means the whole stack. With a stack of 5, Drop(slot, 2) returns a new
-        // object holding 2 at this inventory's position and leaves 3 in the slot. Drop(slot)
-        // returns all 5 and frees the slot. The slot must hold an item.
+        // A quantity of -1, or more than the stack holds, means the whole stack. With a stack of 5,
+        // Drop(slot, 2) returns a new object holding 2 at this inventory's position and leaves 3 in
+        // the slot. Drop(slot) returns all 5 and frees the slot. The slot must hold an item.
         if (selected_slot != null)
         {
             // The copy is made before TookItem because emptying the slot calls SetFree, which

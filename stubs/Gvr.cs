@@ -32,11 +32,11 @@ public class GvrPointerInputModule : MonoBehaviour
         if (button && button.interactable) button.onClick.Invoke();
         var toggle = go.GetComponent<Toggle>();
         if (toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
-        foreach (var trigger in go.GetComponentsInChildren<EventTrigger>().Where(t => t.gameObject == go).ToList())
+        foreach (var trigger in go.components.OfType<EventTrigger>().ToList())
             foreach (var type in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerClick })
                 foreach (var entry in trigger.triggers.Where(e => e.eventID == type).ToList())
                     entry.callback.Invoke(new PointerEventData(null));
-        foreach (var script in go.GetComponentsInChildren<MonoBehaviour>().Where(m => m.gameObject == go && m.enabled).ToList())
+        foreach (var script in go.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToList())
             Engine.Click(script);
     }
 
@@ -54,7 +54,7 @@ public class GvrPointerInputModule : MonoBehaviour
         var trigger = go.GetComponent<EventTrigger>();
         return (button && button.interactable) || (toggle && toggle.interactable)
             || (trigger && trigger.triggers.Any(e => e.eventID == EventTriggerType.PointerDown || e.eventID == EventTriggerType.PointerClick))
-            || go.GetComponentsInChildren<MonoBehaviour>().Any(m => m.gameObject == go && m.enabled && Engine.Clickable(m));
+            || go.components.OfType<MonoBehaviour>().Any(m => m.enabled && Engine.Clickable(m));
     }
 }
 

@@ -107,7 +107,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public T[] GetComponentsInChildren<T>() => transform.Subtree().SelectMany(g => g.components).OfType<T>().ToArray();
 
         public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 

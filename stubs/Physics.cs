@@ -59,7 +59,6 @@ namespace UnityEngine
 
     public class SphereCollider : Collider { }
     public class BoxCollider : Collider { }
-    public class CapsuleCollider : Collider { }
 
     public class MeshCollider : Collider
     {

@@ -67,7 +67,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
         public Sprite overrideSprite;
     }
 

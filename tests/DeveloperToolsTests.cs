@@ -58,7 +58,7 @@ public class DeveloperToolsTests : GameTest
         ToGame();
         Do("axis Mouse X 100", "axis Vertical 1", "wait 0.5");
         var body = Find("OldPlayer");
-        Assert.InRange(body.transform.eulerAngles.y, 49f, 51f);
+        Assert.InRange(body.transform.rotation.eulerAngles.y, 49f, 51f);
         Assert.True(body.GetComponent<Rigidbody>().velocity.magnitude > 0.2f);
     }
 

@@ -21,7 +21,11 @@ public abstract class GameTest : IDisposable
         Host.Start();
     }
 
-    public void Dispose() => Console.SetOut(console);
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Directory.Delete(Application.persistentDataPath, true);
+    }
 
     protected static void Do(params string[] commands)
     {
