@@ -61,18 +61,14 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            foreach (var c in Live().Where(c => c is MonoBehaviour && !started.Contains(c)))
-            {
-                started.Add(c);
-                Call(c, "Start");
-            }
+            foreach (var c in Live()) if (c is MonoBehaviour && IsLive(c) && started.Add(c)) Call(c, "Start");
             if (Time.timeScale > 0)
             {
-                foreach (var c in Live().Where(started.Contains)) Call(c, "FixedUpdate");
+                foreach (var c in Live()) if (IsLive(c) && started.Contains(c)) Call(c, "FixedUpdate");
                 Physics.Step();
             }
-            foreach (var c in Live().Where(started.Contains)) Call(c, "Update");
-            foreach (var c in Live()) if (c.gameObject.activeInHierarchy) c.Tick();
+            foreach (var c in Live()) if (IsLive(c) && started.Contains(c)) Call(c, "Update");
+            foreach (var c in Live()) if (IsLive(c)) c.Tick();
             RunCoroutines(false);
             RunCoroutines(true);
             foreach (var d in pending_destroys.Where(d => d.time <= Time.time).ToList())
@@ -84,8 +80,9 @@ namespace UnityEngine
             SceneManagement.SceneManager.EndFrame();
         }
 
-        static List<Component> Live() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && (!(c is Behaviour b) || b.enabled) && awoken.Contains(c)).ToList();
+        /// <summary>Awake, enabled and on an active object: what gets Start, Update and the rest.</summary>
+        static bool IsLive(Component c) => !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled) && awoken.Contains(c);
+        static List<Component> Live() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(IsLive).ToList();
 
         static void RunCoroutines(bool end_of_frame)
         {
@@ -238,7 +235,6 @@ namespace UnityEngine
             if (end_of_frame || last == Time.frameCount) return false;
             if (waiting is WaitForSeconds) return Time.time >= until;
             if (waiting is Coroutine other) return other.done;
-            if (waiting is AsyncOperation op) return op.isDone;
             return true;
         }
 

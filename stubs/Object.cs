@@ -30,19 +30,19 @@ namespace UnityEngine
             if (!IsNull(obj)) Engine.pending_destroys.Add((obj, Time.time + t));
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => Copy(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Copy(original, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            T copy = Instantiate(original, parent, false);
+            T copy = Copy(original, parent);
             Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
             t.SetPositionAndRotation(position, rotation);
             return copy;
         }
 
-        static T Instantiate<T>(T original, Transform parent, bool unused) where T : Object
+        static T Copy<T>(T original, Transform parent) where T : Object
         {
             if (original is GameObject go) return (T)(Object)Cloner.Clone(go, parent);
             if (original is Component c)
