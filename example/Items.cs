@@ -23,7 +23,7 @@ public static partial class Host
         Add<GravityBody>(g);
         Add<BoxCollider>(g, c => c.radius = 0.3f);
         Add<MeshRenderer>(g);
-        var parts = recipe.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('x')).ToList();
+        var parts = recipe.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(':')).ToList();
         var lwo = Add<LittleWorldObject>(g, l =>
         {
             l.name_lwo = name; l.type = type; l.resource_name = resource; l.resource_value = value;
@@ -46,7 +46,7 @@ public static partial class Host
         var eat = new[] { Clip("attack", "Attack", 0.5f, "EndAnimationEat") };
         Lwo("wood", Kind.resource, Res.wood);
         Lwo("stone", Kind.resource, Res.stone);
-        Lwo("stone_axe", Kind.tool, Res.none, 0, "woodx2 stonex1", l => { l.stackable = false; l.damage_wood = 10; l.damage_stone = 10; l.damage_enemy = 20; },
+        Lwo("stone_axe", Kind.tool, Res.none, 0, "wood:2 stone:1", l => { l.stackable = false; l.damage_wood = 10; l.damage_stone = 10; l.damage_enemy = 20; },
             new[] { Clip("attack", "Attack", 0.5f, null, new Vector3(0, 0, 1.2f)) }, g => Add<ToolWeaponDamage>(g));
         Lwo("fruit", Kind.resource, Res.food, 20, "", l => l.can_eat = true, eat, g => { Add<AudioSource>(g); Add<Food>(g); });
         var bottle = new[] { Clip("recharge", "Recharge", 0.5f, "EndAnimationRecharge"), Clip("drink", "Drink", 0.5f, "EndAnimationEat"), Clip("inplace", "Inplace", 0) };
@@ -70,7 +70,7 @@ public static partial class Host
             Add<GrowObject>(g, o => { o.can_grow = true; o.can_model_change = true; o.end_model = tree; o.enabled = false; });
         });
         Lwo("arrow", Kind.weapon, Res.none, 0, "", l => { l.damage_wood = 5; l.damage_stone = 5; l.damage_enemy = 25; }, null, g => Add<Arrow>(g));
-        Lwo("campfire", Kind.structure, Res.none, 0, "woodx3 stonex1", l => { l.stackable = false; l.placeable = true; l.damage_wood = 10; }, null, g =>
+        Lwo("campfire", Kind.structure, Res.none, 0, "wood:3 stone:1", l => { l.stackable = false; l.placeable = true; l.damage_wood = 10; }, null, g =>
         {
             Add<Placeable>(g);
             Add<Campfire>(g);
@@ -78,7 +78,7 @@ public static partial class Host
             Add<SphereCollider>(fire, c => { c.isTrigger = true; c.radius = 1f; });
             Add<Fire>(fire, f => { f.particle_system = Add<ParticleSystem>(fire); f.clight = Add<Light>(fire); });
         });
-        Lwo("storage_box", Kind.structure, Res.none, 0, "woodx4", l => { l.stackable = false; l.placeable = true; }, null, g =>
+        Lwo("storage_box", Kind.structure, Res.none, 0, "wood:4", l => { l.stackable = false; l.placeable = true; }, null, g =>
         {
             Add<Placeable>(g);
             var box = Add<StorageBox>(g);
