@@ -114,10 +114,7 @@ namespace UnityEngine
             if (!awoken.Add(c)) return;
             Call(c, "Awake");
             if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
-            {
-                Call(c, "OnEnable");
-                b.OnEnabledChanged();
-            }
+                Switched(b, true);
         }
 
         internal static void Activated(GameObject g)
@@ -126,7 +123,7 @@ namespace UnityEngine
                 foreach (var c in o.components.ToList())
                 {
                     if (!awoken.Contains(c)) { if (loading == 0) Wake(c); }
-                    else if (c is Behaviour b && b.enabled) { Call(c, "OnEnable"); b.OnEnabledChanged(); }
+                    else if (c is Behaviour b && b.enabled) Switched(b, true);
                 }
         }
 
@@ -134,10 +131,14 @@ namespace UnityEngine
         {
             foreach (var o in g.transform.Subtree().Where(o => !o.destroyed).ToList())
                 foreach (var c in o.components.OfType<Behaviour>().Where(b => b.enabled && awoken.Contains(b)).ToList())
-                {
-                    Call(c, "OnDisable");
-                    c.OnEnabledChanged();
-                }
+                    Switched(c, false);
+        }
+
+        /// <summary>OnEnable or OnDisable to the script, then to the engine's own part that follows it.</summary>
+        internal static void Switched(Behaviour b, bool on)
+        {
+            Call(b, on ? "OnEnable" : "OnDisable");
+            b.OnEnabledChanged();
         }
 
         internal static void DestroyNow(Object obj)
@@ -163,10 +164,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c, bool alone)
         {
             if (alone && c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy && awoken.Contains(c))
-            {
-                Call(c, "OnDisable");
-                b.OnEnabledChanged();
-            }
+                Switched(b, false);
             if (awoken.Contains(c)) Call(c, "OnDestroy");
             c.destroyed = true;
             if (alone) c.gameObject.components.Remove(c);

@@ -160,11 +160,7 @@ namespace UnityEngine
             {
                 if (value == _enabled) return;
                 _enabled = value;
-                if (Engine.awoken.Contains(this) && gameObject.activeInHierarchy)
-                {
-                    if (value) Engine.Call(this, "OnEnable"); else Engine.Call(this, "OnDisable");
-                    OnEnabledChanged();
-                }
+                if (Engine.awoken.Contains(this) && gameObject.activeInHierarchy) Engine.Switched(this, value);
             }
         }
         internal virtual void OnEnabledChanged() { }
