@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>Jobs 18, 19 and 21: the storage box, the NPC, save and load.</summary>
 public class BoxNpcSaveTests : GameTest
 {
-    static InventorySystem Inventory => Get<InventorySystem>("InventarioUI/Inventario");
     const string box_ui = "storage_box(Clone)/ui/background/";
 
     public BoxNpcSaveTests() => ToGame();
@@ -18,9 +17,7 @@ public class BoxNpcSaveTests : GameTest
     [Fact]
     public void A_placed_box_opens_near_and_moves_items_both_ways()
     {
-        Inventory.Grab(Host.Place("storage_box", 5, 5).GetComponent<Item>());
-        Click("InventarioUI/Inventario/slot1");
-        Click("InventarioUI/info/equip");
+        Hold("storage_box");
         Do("key Joystick1Button0", "wait 3");
         var box = Object.FindObjectsOfType<StorageBox>()[0];
         var fp = Find("FP").transform;
@@ -70,9 +67,7 @@ public class BoxNpcSaveTests : GameTest
         Assert.Equal(NPC_AI.Activity.Patrol, npc.activity);
         npc.behaviour = NPC_AI.Behaviour.normal;
 
-        Inventory.Grab(Get<Item>("stone_axe"));
-        Click("InventarioUI/Inventario/slot1");
-        Click("InventarioUI/info/equip");
+        Hold("stone_axe");
         var fp = Find("FP").transform;
         npc.transform.position = fp.position + fp.forward * 1.7f + fp.up * 0.3f;
         Do("key Joystick1Button0", "wait 0.6");

@@ -37,6 +37,16 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
     protected int Count(string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
 
+    protected static InventorySystem Inventory => Get<InventorySystem>("InventarioUI/Inventario");
+
+    /// <summary>Puts an item into the empty inventory and then in the hands.</summary>
+    protected static void Hold(string item)
+    {
+        Inventory.Grab((Find(item) ?? Host.Place(item, 5, 5)).GetComponent<Item>());
+        Click("InventarioUI/Inventario/slot1");
+        Click("InventarioUI/info/equip");
+    }
+
     /// <summary>From the menu through the loading screen into the game.</summary>
     protected static void ToGame()
     {

@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>Jobs 10 and 11, and the stacking rules the pickup and crafting rest on.</summary>
 public class InventoryTests : GameTest
 {
-    static InventorySystem Inventory => Get<InventorySystem>("InventarioUI/Inventario");
 
     public InventoryTests() => ToGame();
 

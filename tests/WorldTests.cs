@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>Jobs 12, 14-17 and 20: harvesting, eating and drinking, day and night, plants, fire and arrows.</summary>
 public class WorldTests : GameTest
 {
-    static InventorySystem Inventory => Get<InventorySystem>("InventarioUI/Inventario");
     readonly Transform fp;
     readonly Metabolismo body;
 
@@ -15,14 +14,6 @@ public class WorldTests : GameTest
         ToGame();
         fp = Find("FP").transform;
         body = Get<Metabolismo>("FP");
-    }
-
-    /// <summary>Puts an item into the empty inventory and then in the hands.</summary>
-    static void Hold(string item)
-    {
-        Inventory.Grab((Find(item) ?? Host.Place(item, 5, 5)).GetComponent<Item>());
-        Click("InventarioUI/Inventario/slot1");
-        Click("InventarioUI/info/equip");
     }
 
     void Face(Vector3 target)
