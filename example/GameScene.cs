@@ -26,8 +26,11 @@ public static partial class Host
         {
             var ui = Go("DeadUI");
             var menu = Go("Menu", ui.transform);
-            Btn("restart", menu.transform, null, null, null, "restart");
-            Btn("exit", menu.transform, null, null, null, "exit");
+            Add<i18nObject>(ui, o => o.ui_i18n_objects = new List<Text>
+            {
+                Label("label", Btn("restart", menu.transform, null, null).transform, "restart"),
+                Label("label", Btn("exit", menu.transform, null, null).transform, "exit")
+            });
             Label("val", Go("days", Go("Title", menu.transform).transform).transform);
             return ui;
         });
@@ -152,6 +155,7 @@ public static partial class Host
         Place("fruit", 3, 0);
         Place("bottle_of_water_empty", 2.5f, -2);
         Place("meds", 2.5f, 2);
+        Place("arrow", 1.5f, 2.5f);
         World(gc.GetComponent<Respawn>());
         Npc(fp.transform);
         DeveloperTools(planet);
@@ -175,7 +179,7 @@ public static partial class Host
             foreach (var part in m.parts) Add<MeshFilter>(part, f => f.sharedMesh = new Mesh { name = part.name });
         });
         Add<SphereCollider>(Go("Water", null, Surface(0, -4, 0), null, 4), c => { c.radius = 1f; c.isTrigger = true; });
-        Add<Seed>(Go("SeedSpawner", null, Surface(-3, 4, 0)), s => { s.lwo = Prefab("seed"); s.expiration_days = 2; s.randomize_period = false; });
+        Add<Seed>(Go("SeedSpawner", null, Surface(-3, 4, 0)), s => { s.lwo = Prefab("seed"); s.expiration_days = 2; s.randomize_period = false; s.randomize_scale = false; });
         respawn.respawn_prefabs.AddRange(new[] { "wood", "stone", "fruit" }.Select(Prefab));
         respawn.resp_pos.AddRange(new[] { Surface(10, 10, 0.3f), Surface(-10, 10, 0.3f), Surface(10, -10, 0.3f) });
     }

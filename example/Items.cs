@@ -63,7 +63,8 @@ public static partial class Host
             Add<Fruit>(g, f => f.fruit_prefab = Prefab("fruit"));
             return g;
         });
-        Lwo("seed", Kind.resource, Res.plantae, 0, "", null, new[] { Clip("attack", "Attack", 0.5f, "UseItemMethod") }, g =>
+        // In the hands a seed is held down to the ground in front of the player, where a press plants it.
+        Lwo("seed", Kind.resource, Res.plantae, 0, "", null, new[] { Clip("attack", "Attack", 0.5f, "UseItemMethod"), Clip("hands", "Hands", 0, null, new Vector3(0, -0.96f, 0.5f)) }, g =>
         {
             g.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
             Add<Plantae>(g);

@@ -70,6 +70,9 @@ public static partial class Host
                 break;
             case "show":
                 return string.Concat(UnityEngine.Object.FindObjectsOfType<Text>().Select(t => Path(t.transform) + ": " + t.text + "\n"));
+            case "look":
+                var g = GameObject.Find(string.Join(" ", w.Skip(1)));
+                return g ? Look(g) : "nothing at " + string.Join(" ", w.Skip(1)) + "\n";
             default:
                 return "unknown command: " + w[0] + "\n";
         }
@@ -79,6 +82,12 @@ public static partial class Host
     static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     static float Seconds(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    /// <summary>An object's world position, scale and parent, then each script's public fields of plain kinds.</summary>
+    static string Look(GameObject g) =>
+        "position " + g.transform.position + " scale " + g.transform.localScale + " parent " + (g.transform.parent ? Path(g.transform.parent) : "none") + "\n" +
+        string.Concat(g.GetComponents<MonoBehaviour>().Select(s => s.GetType().Name + ": " + string.Join(" ", s.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+            .Where(f => f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string)).Select(f => f.Name + "=" + f.GetValue(s))) + "\n"));
 
     // Scene-building helpers: what a scene file holds, written as code.
     static List<Text> i18n_texts = new List<Text>();
@@ -185,6 +194,8 @@ public static partial class Host
         menu.naturalWalkSwitch = Tog("natural-walk", settings.transform);
         menu.joystickWalkSwitch = Tog("joystick-walk", settings.transform);
         menu.adsSwitch = Tog("no-ads", settings.transform, true);
+        Btn("en", settings.transform, i18n, "SetLang", "en", "en");
+        Btn("es", settings.transform, i18n, "SetLang", "es", "es");
         Btn("back", settings.transform, menu, "showMenu", "main", "back");
 
         var controls = Go("controls", canvas.transform);

@@ -161,6 +161,11 @@ public class FirstPersonController : MonoBehaviour
                 moveAmount = Vector3.SmoothDamp(moveAmount, targetMoveAmount, ref smoothMoveVelocity, .15f);
 
             }
+            else
+            {
+                // A natural walking step eases back to a stop the same way.
+                moveAmount = Vector3.SmoothDamp(moveAmount, Vector3.zero, ref smoothMoveVelocity, .15f);
+            }
 
             // grounded comes from the raycast at the end of the previous Update.
             if (Input.GetKeyDown(jump) && this.grounded)

@@ -187,7 +187,8 @@ public class InventorySystem : MonoBehaviour
         }
 
         // This still reaches an object that AddItem destroyed, because Unity defers Destroy to the
-        // end of the frame.
+        // end of the frame. What is taken leaves its old parent, so it is not destroyed with it.
+        item.transform.SetParent(null);
         item.gameObject.SetActive(false);
 
     }
@@ -232,8 +233,9 @@ public class InventorySystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the object from the first matching slot is returned; the recursive call takes the rest.
-    /// Returns null when no slot holds the name.
+    /// One object holding all that was taken is returned: the recursive call takes the rest from
+    /// the next matching slots, and its quantity is added to this object and its own object
+    /// destroyed. Returns null when no slot holds the name.
     /// </summary>
     public GameObject GetSomeItem(Item item, int quantity = 1) {
 
@@ -242,7 +244,11 @@ public class InventorySystem : MonoBehaviour
         int excess = item_obtained ? quantity - item_obtained.quantity : 0;
 
         if (excess>0) {
-            GetSomeItem(item, excess);
+            GameObject rest = GetSomeItem(item, excess);
+            if (rest) {
+                item_obtained.quantity += rest.GetComponent<Item>().quantity;
+                Destroy(rest);
+            }
         }
 
         return obtained;

@@ -116,7 +116,7 @@ public class InventorySystemImp : MonoBehaviour
     //close inventory
     void CloseMethod()
     {
-        naturalWalking.enabled = true;
+        naturalWalking.enabled = PlayerPrefs.GetInt("natural_walk_and_jump", 1) != 0;
         fixRotation.isOpen = false;
         animator.SetBool("Open", false);
     }

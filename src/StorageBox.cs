@@ -56,8 +56,8 @@ public class StorageBox : MonoBehaviour
     }
 
     public void OpenBox(){
-        // Walking is switched off on every call, even when the box stays shut; CloseBox switches
-        // it back on.
+        // Walking is switched off on every call, even when the box stays shut; CloseBox sets it
+        // back as the saved natural walking setting says.
         this.nw.enabled = false;
 
         float distance = Vector3.Distance(this.transform.position, this.fp.transform.position);
@@ -75,7 +75,7 @@ public class StorageBox : MonoBehaviour
     }
 
     public void CloseBox(){
-        this.nw.enabled = true;
+        this.nw.enabled = PlayerPrefs.GetInt("natural_walk_and_jump", 1) != 0;
         if (this.isOpen){
             this.ui_anim.SetBool("Open", false);
             this.isOpen = false;

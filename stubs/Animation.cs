@@ -76,6 +76,9 @@ namespace UnityEngine
             if (played < playing.length) return;
             var clip = playing;
             Stop();
+            // Back to the clip of a bool that is still true, as the state machine goes back to that state.
+            var held = clips.FirstOrDefault(c => parameters.TryGetValue(c.parameter, out var on) && on is true);
+            if (held != null) Play(held, false);
             if (clip.end_message != null) gameObject.SendMessage(clip.end_message, SendMessageOptions.DontRequireReceiver);
         }
     }

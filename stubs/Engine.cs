@@ -197,8 +197,9 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                // As in Unity, a script's exception is logged with its stack and the frame goes on.
+                Debug.LogError(e.InnerException);
+                return true;
             }
             if (result is IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
             return true;
@@ -239,7 +240,8 @@ namespace UnityEngine
         internal void Resume()
         {
             last = Time.frameCount;
-            if (!routine.MoveNext()) { done = true; return; }
+            try { if (!routine.MoveNext()) { done = true; return; } }
+            catch (Exception e) { Debug.LogError(e); done = true; return; }
             waiting = routine.Current;
             if (waiting is WaitForSeconds w) until = Time.time + w.seconds;
         }

@@ -107,6 +107,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 
@@ -279,7 +280,7 @@ namespace UnityEngine
                 if (value is Object o && map.TryGetValue(o, out var m)) result = m;
                 return true;
             }
-            if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
+            if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IList).IsAssignableFrom(type))
             {
                 result = value == null ? null : typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
                 return true;

@@ -143,9 +143,10 @@ namespace UnityEngine
                     {
                         bool ma = ra != null && ra.Moves, mb = rb != null && rb.Moves;
                         float share = ma && mb ? rb.mass / (ra.mass + rb.mass) : 1f;
-                        Vector3 pa = a.transform.position, pb = b.transform.position;
-                        if (ma) PushOut(ra, pb, reach, pa, share);
-                        if (mb) PushOut(rb, pa, reach, pb, ma ? 1f - share : 1f);
+                        // Two bodies at one point are pushed apart in opposite directions.
+                        Vector3 n = d == Vector3.zero ? -Vector3.up : d.normalized;
+                        if (ma) PushOut(ra, -n, reach - d.magnitude, share);
+                        if (mb) PushOut(rb, n, reach - d.magnitude, ma ? 1f - share : 1f);
                     }
                 }
 
@@ -162,14 +163,17 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Moves the body its share of the way out of the other sphere and takes away its speed into it.</summary>
-        static void PushOut(Rigidbody body, Vector3 other, float reach, Vector3 centre, float share)
+        /// <summary>
+        /// Moves the body its share of the way out along n and takes away its speed into the other; friction takes 0.6 of
+        /// that speed off its sliding speed along the contact, as Unity's default material.
+        /// </summary>
+        static void PushOut(Rigidbody body, Vector3 n, float overlap, float share)
         {
-            Vector3 n = (centre - other).normalized;
-            if (n == Vector3.zero) n = Vector3.up;
-            if ((centre - other).magnitude < reach) body.position += n * (reach - (centre - other).magnitude) * share;
-            float into = Vector3.Dot(body.velocity, n);
-            if (into < 0) body.velocity -= n * into;
+            if (overlap > 0) body.position += n * overlap * share;
+            float into = Math.Min(0, Vector3.Dot(body.velocity, n));
+            body.velocity -= n * into;
+            Vector3 slide = body.velocity - n * Vector3.Dot(body.velocity, n);
+            body.velocity -= slide.magnitude <= -0.6f * into ? slide : slide.normalized * -0.6f * into;
         }
 
         static void Send((Collider a, Collider b) pair, string phase)

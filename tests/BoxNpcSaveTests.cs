@@ -50,8 +50,10 @@ public class BoxNpcSaveTests : GameTest
         Assert.Equal(10, Inventory.CountItem("wood"));
         Assert.Equal(" ", Entry("box-panel", 1));
         Assert.Equal(Color.black, Get<Text>(box_ui + "box-panel/item1/name").color);
+        PlayerPrefs.SetInt("natural_walk_and_jump", 0);
         Click(box_ui + "close");
         Assert.False(IsOpen(box));
+        Assert.False(Get<NaturalWalking>("FP").enabled);
     }
 
     [Fact]

@@ -88,16 +88,17 @@ public class InventoryTests : GameTest
     }
 
     [Fact]
-    public void Crafting_takes_ingredients_split_over_two_slots()
+    public void Crafting_takes_exactly_the_recipe_from_ingredients_split_over_two_slots()
     {
-        Pick("wood", 10);
-        Pick("wood (1)", 1);
-        Destroy(Inventory.Drop(Inventory.slots[0], 9));
+        Pick("wood", 2);
+        Pick("wood (1)", 10);
         Click("stone");
-        Click("InventarioUI/Craft/craft-stone_axe");
+        Click("InventarioUI/Craft/craft-campfire");
         Click("InventarioUI/Craft/craft");
-        Assert.Equal(0, Inventory.CountItem("wood"));
-        Assert.Equal(1, Inventory.CountItem("stone_axe"));
+        Do("wait 0.1");
+        Assert.Equal(9, Inventory.CountItem("wood"));
+        Assert.Equal(1, Inventory.CountItem("campfire"));
+        Assert.Equal(0, GameObject.FindObjectsOfType<Item>().Count(i => i.item_name == "wood"));
     }
 
     [Fact]
@@ -119,6 +120,4 @@ public class InventoryTests : GameTest
         Assert.False(Find("wood"));
         Assert.Equal(2, GameObject.FindObjectsOfType<Item>().Count(i => i.item_name == "wood"));
     }
-
-    static void Destroy(Object o) => Object.Destroy(o);
 }

@@ -52,11 +52,24 @@ public class MenuTests : GameTest
         var fp = Get<FirstPersonController>("FP");
         Assert.False(fp.joystick_walk);
         Assert.True(fp.inventory_hold);
+        fp.transform.position = Host.Surface(-10, -10, 0.5f);
+        Do("wait 0.1");
+        Vector3 start = fp.transform.position;
+        Do("tilt 0.2", "wait 1");
+        Vector3 step = fp.transform.position;
+        Do("wait 1");
+        Assert.True(Vector3.Distance(start, step) > 0.5f);
+        Assert.True(Vector3.Distance(step, fp.transform.position) < 0.01f);
+
         Do("key Escape");
         Click("PauseMenu/game-settings");
         Click("GameSettings/inventory-hold");
+        Click("GameSettings/natural-walk");
         Assert.False(fp.inventory_hold);
         Assert.Equal(0, PlayerPrefs.GetInt("inventory_hold"));
+        Click("GameSettings/back");
+        Do("key Escape", "key Joystick1Button4", "key Joystick1Button4", "tilt 0.5", "wait 1");
+        Assert.True(Vector3.Distance(step, fp.transform.position) < 0.01f);
     }
 
     [Fact]
@@ -131,8 +144,9 @@ public class MenuTests : GameTest
         CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo("es-ES");
         Host.Start();
         Assert.Equal("Jugar", Get<Text>("Menu/main/play/play_i18n").text);
-        Get<I18n>("MenuController").SetLang("en");
-        Assert.Equal("Play", Get<Text>("Menu/main/play/play_i18n").text);
+        Click("Menu/main/settings");
+        Click("Menu/settings/en");
+        Assert.Equal("Back", Get<Text>("Menu/settings/back/back_i18n").text);
         Host.Start();
         Assert.Equal("Play", Get<Text>("Menu/main/play/play_i18n").text);
         PlayerPrefs.SetString("Language", "es");

@@ -32,6 +32,12 @@ public class PlayerTests : GameTest
         Assert.True(Height > surface + 0.4f);
         Do("wait 2");
         Assert.InRange(Height, surface - 0.05f, surface + 0.05f);
+
+        fp.position = Host.Surface(0, 0, 0.5f);
+        Do("axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
+        start = fp.position;
+        Do("wait 2");
+        Assert.True(Vector3.Distance(start, fp.position) < 0.01f);
     }
 
     [Fact]
@@ -64,6 +70,8 @@ public class PlayerTests : GameTest
         Assert.False(Get<FirstPersonController>("FP").enabled);
         const string ui = "DeadCapsule(Clone)/cubo-normal-invertida/DeadUI(Clone)/Menu/";
         Assert.Equal("0", Get<Text>(ui + "Title/days/val").text);
+        Do("wait 0.02");
+        Assert.Equal("Restart", Get<Text>(ui + "restart/label").text);
         Click(ui + "restart");
         Assert.Equal("loading-screen", SceneManager.GetActiveScene().name);
     }

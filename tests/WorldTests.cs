@@ -110,8 +110,9 @@ public class WorldTests : GameTest
     [Fact]
     public void A_seed_held_to_the_ground_is_planted_grows_changes_model_and_fruits()
     {
-        Hold("seed");
-        Find("FP/Main Camera/hands").transform.position = Host.Surface(0, 1, 0.05f);
+        Click("SeedSpawner/seed(Clone)");
+        Click("InventarioUI/Inventario/slot1");
+        Click("InventarioUI/info/equip");
         Do("wait 0.1", "key Joystick1Button0", "wait 0.6");
         var plant = Object.FindObjectsOfType<Plantae>().Single(p => p.status == Plantae.Status.planted);
         Assert.Equal(Plantae.Status.planted, plant.status);
@@ -144,10 +145,14 @@ public class WorldTests : GameTest
         seed.randomize_period = false;
         Do("wait 0.1");
         Assert.Equal(1, spawner.transform.childCount);
+        Click("spawner/seed(Clone)");
         Do("wait 24");
-        Assert.Equal(2, spawner.transform.childCount);
+        Assert.Equal(1, spawner.transform.childCount);
         Do("wait 24");
         Assert.False(spawner);
+        Click("InventarioUI/Inventario/slot1");
+        Click("InventarioUI/info/equip");
+        Assert.Equal("seed", Find("FP/Main Camera/hands").transform.GetChild(0).GetComponent<Item>().item_name);
     }
 
     [Fact]
@@ -180,23 +185,30 @@ public class WorldTests : GameTest
         Assert.True(wood.health <= 80);
     }
 
+    static void DropFirstSlot()
+    {
+        Click("InventarioUI/Inventario/slot1");
+        Click("InventarioUI/info/drop");
+    }
+
     [Fact]
     public void Arrows_stick_in_what_they_hit_and_damage_it()
     {
-        var tree = Get<LittleWorldObject>("tree");
-        var arrow = Host.Place("arrow", 0, 2.5f, "arrow", 1f);
-        arrow.GetComponent<Rigidbody>().velocity = (tree.transform.position - arrow.transform.position).normalized * 10;
-        Do("wait 0.2");
-        Assert.Same(tree.transform, arrow.transform.parent);
-        Assert.True(arrow.GetComponent<Rigidbody>().isKinematic);
-        Assert.Equal(95, tree.health);
-
-        var ground = Host.Place("arrow", 5, -5, "ground arrow", 3f);
-        ground.GetComponent<Rigidbody>().velocity = -ground.transform.position.normalized * 10;
+        Click("arrow");
+        DropFirstSlot();
         Do("wait 1");
-        Assert.Null(ground.transform.parent);
-        Assert.True(ground.GetComponent<Rigidbody>().isKinematic);
-        Assert.InRange(ground.transform.position.magnitude, Host.planet_radius, Host.planet_radius + 0.35f);
+        var arrow = Find("arrow(Clone)");
+        Assert.Null(arrow.transform.parent);
+        Assert.True(arrow.GetComponent<Rigidbody>().isKinematic);
+        Assert.InRange(arrow.transform.position.magnitude, Host.planet_radius, Host.planet_radius + 0.35f);
+
+        Click("arrow(Clone)");
+        Do("axis Vertical 1", "wait 0.4", "axis Vertical 0", "wait 0.5");
+        DropFirstSlot();
+        Do("wait 0.1");
+        arrow = Find("tree/arrow(Clone)");
+        Assert.True(arrow.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(95, Get<LittleWorldObject>("tree").health);
     }
 
     [Fact]
