@@ -22,6 +22,7 @@ public class Fire : MonoBehaviour {
     private float min;
 
     Coroutine burn_damage;
+    Coroutine player_damage;
 
     // Use this for initialization
     void Start () {
@@ -62,6 +63,7 @@ public class Fire : MonoBehaviour {
         particle_system.Stop();
         clight.enabled = false;
         is_running = false;
+        StopAllCoroutines();
     }
 
     public void ShowUI()
@@ -86,9 +88,8 @@ public class Fire : MonoBehaviour {
     {
         if(is_running) {
             if (other.tag == "Player"){
-                // Only one coroutine handle is kept, so a second overlapping object replaces the
-                // first one's handle.
-                burn_damage = StartCoroutine(PlayerDamage());
+                // The player keeps its own handle, so an object entering after it does not replace it.
+                player_damage = StartCoroutine(PlayerDamage());
             }
             else{
                 burn_damage = StartCoroutine(Burn(other));
@@ -100,7 +101,7 @@ public class Fire : MonoBehaviour {
     {
         if(is_running) {
             if (other.tag == "Player"){
-                StopCoroutine(burn_damage);
+                StopCoroutine(player_damage);
             }
             else{
                 StopCoroutine(burn_damage);

@@ -292,7 +292,7 @@ public class GameController : MonoBehaviour
             last_position = jugador.transform.position;
             last_rotation = jugador.transform.rotation;
             jugador.transform.position = menu_capsule.transform.Find("cubo-normal-invertida/player-place").transform.position;
-            jugador.transform.rotation = new Quaternion(0, 0, 0, 0);
+            jugador.transform.rotation = Quaternion.identity;
         }
         else
         {
@@ -314,7 +314,7 @@ public class GameController : MonoBehaviour
         fp.GetComponent<GravityBody>().enabled = false;
         GameObject deadcaps = Instantiate(DeadCapsule);
         fp.transform.position = deadcaps.transform.Find("cubo-normal-invertida/player-place").transform.position;
-        fp.transform.rotation = new Quaternion(0, 0, 0, 0);
+        fp.transform.rotation = Quaternion.identity;
 
         Vector3 new_rotation = UITarget.transform.rotation.eulerAngles;
         Vector3 for_new_position = Camera.main.transform.position + Camera.main.transform.forward;

@@ -67,7 +67,8 @@ public class I18n : MonoBehaviour
         {
             foreach (Text txt in i18n_auto)
             {
-                if (txt != null)
+                // Found texts without the suffix are not translation keys and are left as they are.
+                if (txt != null && txt.name.EndsWith("_i18n"))
                 {
                     string koid = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
                     txt.text = Get(koid);

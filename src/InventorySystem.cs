@@ -182,8 +182,8 @@ public class InventorySystem : MonoBehaviour
             
         }
         else {
-            //Fail to add the item
-            item.GetClone(-1, Item.EqualsCriteria.equals_name);
+            //Fail to add the item: a copy holding it is left at this inventory's position, as Drop does
+            item.GetClone(-1, Item.EqualsCriteria.equals_name).transform.position = this.transform.position;
         }
 
         // This still reaches an object that AddItem destroyed, because Unity defers Destroy to the

@@ -101,8 +101,8 @@ public class InventorySystemImp : MonoBehaviour
 
         }
         else {
-            info_image.overrideSprite = inventory.empty_slot;
-            info_text.text = string.Empty;
+            if (info_image != null) info_image.overrideSprite = inventory.empty_slot;
+            if (info_text != null) info_text.text = string.Empty;
         }
     }
 
@@ -129,7 +129,7 @@ public class InventorySystemImp : MonoBehaviour
         }
         else {
             GameObject go = hands_target.transform.childCount > 0 ? hands_target.transform.GetChild(0).gameObject : null;
-            ShowItemOnHands(false,go);
+            if (go) ShowItemOnHands(false,go);
         }
     }
 

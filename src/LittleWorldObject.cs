@@ -80,9 +80,12 @@ public class LittleWorldObject : MonoBehaviour
         pieces_prefab = GameObject.Find("GameController").GetComponent<LWOManager>().getLWO(divided_pieces_lwo);
       }
 
-      GameObject obj = Instantiate(pieces_prefab, transform.Find("back").transform.position, transform.Find("back").transform.rotation);
-      obj.transform.Translate(Vector3.up, GameObject.Find("FP").transform);
-      obj.GetComponent<LittleWorldObject>().quantity = val;
+      if (pieces_prefab != null)
+      {
+        GameObject obj = Instantiate(pieces_prefab, transform.Find("back").transform.position, transform.Find("back").transform.rotation);
+        obj.transform.Translate(Vector3.up, GameObject.Find("FP").transform);
+        obj.GetComponent<LittleWorldObject>().quantity = val;
+      }
 
       if (health <= 0)
       {
@@ -101,7 +104,7 @@ public class LittleWorldObject : MonoBehaviour
       {//try get piece
         pieces_prefab = divided_pieces_lwo != null ? GameObject.Find("GameController").GetComponent<LWOManager>().getLWO(divided_pieces_lwo) : null;
       }
-      else {
+      if (pieces_prefab != null) {
         GameObject obj = Instantiate(pieces_prefab, pos, rot);
         obj.transform.Translate(Vector3.up, GameObject.Find("FP").transform);
         obj.GetComponent<LittleWorldObject>().quantity = val;

@@ -46,6 +46,7 @@ public class NPC_AI : MonoBehaviour
     Animator animator;
 
     bool destination_reached;
+    Coroutine follow;
 
 
     // Start is called before the first frame update
@@ -84,8 +85,7 @@ public class NPC_AI : MonoBehaviour
         stop_distance = stop_distance < 0f ? nav_mesh_agent.stoppingDistance + nav_mesh_agent.radius : stop_distance;
 
         ActionMethod = null;
-        // The coroutine measures distance to target, so target must be set before calling.
-        StartCoroutine(CheckDestinationReached(stop_distance));
+        StartCoroutine(CheckDestinationReached(position, stop_distance));
 
         nav_mesh_agent.stoppingDistance = stop_distance;        // to be able to perform an action after arrival
         nav_mesh_agent.SetDestination(position);
@@ -130,8 +130,8 @@ public class NPC_AI : MonoBehaviour
         activity = Activity.Chase;
         nav_mesh_agent.speed = run_speed;
         ActionMethod = CommitAttack;
-        // Each call starts a new Follow loop alongside any that are already running.
-        StartCoroutine(Follow(attack_distance));
+        // Only the first call starts the Follow loop; later hits leave it running.
+        if (follow == null) follow = StartCoroutine(Follow(attack_distance));
     }
 
     public void CommitAttack() 
@@ -140,14 +140,14 @@ public class NPC_AI : MonoBehaviour
         target.SendMessage("TakeDamage", attack_damage);
     }
 
-    IEnumerator CheckDestinationReached(float stop_distance = 0f) 
+    IEnumerator CheckDestinationReached(Vector3 destination, float stop_distance = 0f) 
     {
         destination_reached = false;
-        target_distance = Vector3.Distance(transform.position, target.position);
+        target_distance = Vector3.Distance(transform.position, destination);
 
         while(target_distance > stop_distance) 
         {
-            target_distance = Vector3.Distance(transform.position, target.position);
+            target_distance = Vector3.Distance(transform.position, destination);
             yield return null;
         }
 
@@ -165,9 +165,8 @@ public class NPC_AI : MonoBehaviour
 
         health -= value;
 
-        // Attack runs before the death check, so a lethal hit still runs one Follow pass before
-        // the state becomes Dead.
-        if (behaviour != Behaviour.paceful) {
+        // A lethal hit starts no attack.
+        if (behaviour != Behaviour.paceful && health > 0) {
             Attack();
         }
 

@@ -66,7 +66,7 @@ public class SavedGame : MonoBehaviour
         if (File.Exists(file_path)) {
             DataContractSerializer dataContractSerializer = new DataContractSerializer(typeof(GameData));
 
-            FileStream f = File.Open(file_path, FileMode.Open);
+            using FileStream f = File.Open(file_path, FileMode.Open);
             XmlReader reader = XmlReader.Create(f);
             // true requires the root element to match the GameData contract name.
             GameData deserialized_game_data = (GameData)dataContractSerializer.ReadObject(reader, true);
@@ -91,7 +91,7 @@ public class SavedGame : MonoBehaviour
     {
         RetrieveWorldObjects();
         // Overwrites any existing save.
-        FileStream f = File.Create(file_path);
+        using FileStream f = File.Create(file_path);
 
         GameData gameData = new GameData();
         gameData.scene_name = SceneManager.GetActiveScene().name;

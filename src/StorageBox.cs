@@ -56,14 +56,12 @@ public class StorageBox : MonoBehaviour
     }
 
     public void OpenBox(){
-        // Walking is switched off on every call, even when the box stays shut; CloseBox sets it
-        // back as the saved natural walking setting says.
-        this.nw.enabled = false;
-
         float distance = Vector3.Distance(this.transform.position, this.fp.transform.position);
 
-        // Opens only if not already open and the player is within 4 units.
+        // Opens only if not already open and the player is within 4 units. Walking is switched off
+        // while it is open; CloseBox sets it back as the saved natural walking setting says.
         if (!this.isOpen && distance <= 4.0f){
+            this.nw.enabled = false;
 
             // Panels are filled before the open animation starts.
             DrawInventory();

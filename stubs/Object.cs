@@ -189,6 +189,11 @@ namespace UnityEngine
         {
             if (co != null) co.done = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var co in Engine.coroutines) if (co.owner == this) co.done = true;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -25,6 +25,7 @@ public class BoxNpcSaveTests : GameTest
         fp.position = Host.Surface(0, -6, 0.5f);
         Click("storage_box(Clone)");
         Assert.False(IsOpen(box));
+        Assert.True(Get<NaturalWalking>("FP").enabled);
         fp.position = near;
         Get<Item>("wood").quantity = 10;
         Click("wood");
@@ -75,6 +76,10 @@ public class BoxNpcSaveTests : GameTest
         Do("key Joystick1Button0", "wait 0.6");
         Assert.Equal(70, npc.health);
         Assert.Equal(NPC_AI.Activity.Chase, npc.activity);
+        Assert.Equal(90f, Get<Metabolismo>("FP").vida);
+        npc.transform.position = fp.position + fp.forward * 1.7f + fp.up * 0.3f;
+        Do("key Joystick1Button0", "wait 0.6");
+        Assert.Equal(50, npc.health);
         Assert.Equal(90f, Get<Metabolismo>("FP").vida);
         fp.position = Host.Surface(0, -8, 0.5f);
         Do("wait 8");

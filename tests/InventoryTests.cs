@@ -38,6 +38,9 @@ public class InventoryTests : GameTest
         Assert.True(Inventory.isOpen);
         Do("axis Vertical 1", "wait 1", "axis Vertical 0");
         Assert.False(Inventory.isOpen);
+        Click("InventarioUI/Inventario/slot1");
+        Click("InventarioUI/info/equip");
+        Assert.Equal(0, Count("Error"));
 
         Click("stone_axe");
         Click("fruit");
@@ -118,6 +121,6 @@ public class InventoryTests : GameTest
         Do("wait 0.1");
         Assert.Equal(0, Inventory.CountItem("wood"));
         Assert.False(Find("wood"));
-        Assert.Equal(2, GameObject.FindObjectsOfType<Item>().Count(i => i.item_name == "wood"));
+        Assert.True(Vector3.Distance(Find("wood(Clone)").transform.position, Inventory.transform.position) < 2);
     }
 }

@@ -170,18 +170,25 @@ public class WorldTests : GameTest
         Assert.False(fire.clight.enabled);
         Click("campfire(Clone)/fire");
 
-        fp.position = fire.transform.position + fp.up * 0.5f;
+        Vector3 inside = fire.transform.position + fp.up * 0.5f, outside = Host.Surface(0, -8, 0.5f);
+        fp.position = inside;
         Do("wait 0.1");
         Assert.Equal(65f, body.vida);
-        Do("wait 0.4");
-        Assert.Equal(30f, body.vida);
-        fp.position = Host.Surface(0, -8, 0.5f);
+        Click("campfire(Clone)/fire");
+        fp.position = outside;
         Do("wait 1");
-        Assert.Equal(30f, body.vida);
+        Assert.Equal(65f, body.vida);
 
+        Click("campfire(Clone)/fire");
+        fp.position = inside;
+        Do("wait 0.1");
         var wood = Get<LittleWorldObject>("wood");
         wood.transform.position = fire.transform.position + fp.up * 0.3f;
-        Do("wait 0.5");
+        Do("wait 0.1");
+        Assert.Equal(30f, body.vida);
+        fp.position = outside;
+        Do("wait 1");
+        Assert.Equal(30f, body.vida);
         Assert.True(wood.health <= 80);
     }
 
