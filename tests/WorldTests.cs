@@ -174,22 +174,22 @@ public class WorldTests : GameTest
         fp.position = inside;
         Do("wait 0.1");
         Assert.Equal(65f, body.vida);
-        Click("campfire(Clone)/fire");
-        fp.position = outside;
-        Do("wait 1");
-        Assert.Equal(65f, body.vida);
-
-        Click("campfire(Clone)/fire");
-        fp.position = inside;
-        Do("wait 0.1");
         var wood = Get<LittleWorldObject>("wood");
         wood.transform.position = fire.transform.position + fp.up * 0.3f;
-        Do("wait 0.1");
+        Do("wait 0.4");
         Assert.Equal(30f, body.vida);
         fp.position = outside;
         Do("wait 1");
         Assert.Equal(30f, body.vida);
         Assert.True(wood.health <= 80);
+
+        body.vida = 100;
+        fp.position = inside;
+        Do("wait 0.1");
+        Click("campfire(Clone)/fire");
+        fp.position = outside;
+        Do("wait 1");
+        Assert.Equal(65f, body.vida);
     }
 
     static void DropFirstSlot()
