@@ -27,7 +27,7 @@ public class GravityAttractor : MonoBehaviour
     {
         // Non-player bodies touching the planet go to sleep and leave the list; the Player-tagged
         // one is always pulled.
-        if ( (bool) other.gameObject.GetComponent<GravityBody>() && other.gameObject.tag != "Player")
+        if ( other.gameObject.GetComponent<GravityBody>() && other.gameObject.tag != "Player")
         {
             other.rigidbody.Sleep();
             gravity_bodies.Remove(other.gameObject.GetComponent<GravityBody>());
@@ -36,7 +36,7 @@ public class GravityAttractor : MonoBehaviour
 
     private void OnCollisionExit(Collision other)
     {
-        if ( (bool) other.gameObject.GetComponent<GravityBody>() && other.gameObject.tag != "Player" )
+        if ( other.gameObject.GetComponent<GravityBody>() && other.gameObject.tag != "Player" )
         {
             // Pulled again once it leaves contact.
             gravity_bodies.Add(other.gameObject.GetComponent<GravityBody>());

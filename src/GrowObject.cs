@@ -36,7 +36,7 @@ public class GrowObject : MonoBehaviour
             // between 0.02 and 0.18.
             float first = UnityEngine.Random.Range(1,10);
             float second = UnityEngine.Random.Range(1,10);
-            float index = (float)(first + second) / 100;
+            float index = (first + second) / 100;
             float actualSize = transform.localScale.x;
             // A step that would pass end_grow is still applied at once and growth stops, so the
             // final scale can exceed end_grow by up to 0.18.
@@ -75,7 +75,7 @@ public class GrowObject : MonoBehaviour
         float to_actual_oxygen = 0f;
         float next = transform.localScale.x+index;
         StartCoroutine("growFakeAnim",index);
-        float actual_health = (float)(normal_health  * transform.localScale.x);
+        float actual_health = normal_health  * transform.localScale.x;
         to_actual_oxygen = actual_health - lwo.health;
 
         float next_health = (normal_health * next);

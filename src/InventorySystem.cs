@@ -766,7 +766,7 @@ public class SelectedSlot : MonoBehaviour
     //adding button
     void Start()
     {
-        Button button =  gameObject.AddComponent(typeof(Button)) as Button;
+        Button button =  gameObject.AddComponent<Button>();
         button.onClick.AddListener(SelectSlot);
     }
 

@@ -29,7 +29,7 @@ public class LWOManager : MonoBehaviour {
 
         if (lwo != null)
         {
-          prefabs.Add( item as GameObject );
+          prefabs.Add( obj );
           lwo_names.Add(prefabs.Last().GetComponent<LittleWorldObject>().name_lwo.ToLower());
         }
     }

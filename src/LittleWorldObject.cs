@@ -127,7 +127,7 @@ public class LittleWorldObject : MonoBehaviour
   {
     int val = 0;
 
-    if ((bool)attacker_go.GetComponent<LittleWorldObject>())
+    if (attacker_go.GetComponent<LittleWorldObject>())
     {
       switch (resource_name)
       {

@@ -36,7 +36,7 @@ public class Meds : MonoBehaviour {
 
   public void EndAnimationEat()
   {
-    if ((bool)inventory)
+    if (inventory)
     {
       inventory.UseItemMethod();
       fp.GetComponent<Metabolismo>().Beber(GetComponent<LittleWorldObject>().resource_value);

@@ -38,7 +38,7 @@ public class MiningResource : MonoBehaviour
     {
       // Instantiate new renders.ren (shatter)
       Mesh original_mesh = parts[part_index].GetComponent<MeshFilter>().sharedMesh;
-      Mesh newmesh = Instantiate(original_mesh) as Mesh;
+      Mesh newmesh = Instantiate(original_mesh);
 
       // Mesh colider.
       this.GetComponent<MeshFilter>().sharedMesh = newmesh;

@@ -38,17 +38,17 @@ public class Placeable : MonoBehaviour {
       new_obj.layer = LayerMask.NameToLayer("Default");
       anim = new_obj.GetComponent<Animator>();
 
-      if ((bool)anim)
+      if (anim)
       {
         anim.enabled = false;
       }
 
-      if ((bool)new_obj.GetComponent<BoxCollider>())
+      if (new_obj.GetComponent<BoxCollider>())
       {
         new_obj.GetComponent<BoxCollider>().enabled = true;
       }
 
-      if ((bool)new_obj.GetComponent<GravityBody>())
+      if (new_obj.GetComponent<GravityBody>())
       {
         new_obj.GetComponent<GravityBody>().enabled = true;
       }

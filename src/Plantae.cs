@@ -57,7 +57,7 @@ public class Plantae : MonoBehaviour {
 
   public void OnCollisionEnter(Collision collision)
   {
-    if ((bool)anim)
+    if (anim)
     {
       string gameLayerOrTag = LayerMask.LayerToName(collision.gameObject.layer);
 
