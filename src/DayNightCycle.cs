@@ -26,7 +26,7 @@ public class DayNightCycle : MonoBehaviour {
 
     void Awake () {
         // Always assigns this, so the most recent object wins, unlike the other singletons.
-        instance = instance == null ? this : this;
+        instance = this;
     }
 
     // Use this for initialization

@@ -35,7 +35,6 @@ public class Fire : MonoBehaviour {
         dn_cycle = DayNightCycle.instance;
         // One game minute: seg_hora / 60 seconds, 0.4s with seg_hora 24, is the damage interval.
         min = dn_cycle.seg_hora / 60f;
-        LittleWorldObject lwo = transform.parent.GetComponent<LittleWorldObject>();
 }
 
     public void StartOrStopFire(BaseEventData eventData)

@@ -226,7 +226,7 @@ public class FirstPersonController : MonoBehaviour
     //Camina naturalmente hacia adelante.
     public void NaturalWalk() {
         // Forward at 5 units per second; the 0.01 smoothing time reaches that almost at once.
-        Vector3 moveDir = new Vector3(0, 0, 1).normalized;
+        Vector3 moveDir = Vector3.forward;
 
         
         Vector3 targetMoveAmount = moveDir * 5;

@@ -217,7 +217,6 @@ public class GameController : MonoBehaviour
                 // Hides the held object so it doesn't show inside the menu capsule.
                 showHandObject(false);
 
-                Vector3 new_position = UITarget.transform.position;
                 Vector3 new_rotation = UITarget.transform.rotation.eulerAngles;
                 // Only yaw and roll come from UITarget, with pitch zero, so the menu stays
                 // upright.
@@ -285,7 +284,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     void moverJugador(int f)
     {
-        GameObject jugador = GameObject.Find("FP").gameObject;
+        GameObject jugador = GameObject.Find("FP");
         if (f == 1)
         {
             menu_capsule.SetActive(true);
@@ -308,7 +307,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public IEnumerator DeadUI()
     {
-        GameObject fp = GameObject.Find("FP").gameObject;
+        GameObject fp = GameObject.Find("FP");
         fp.GetComponent<Rigidbody>().isKinematic = true;
         fp.GetComponent<Animator>().enabled = false;
         fp.GetComponent<GravityBody>().enabled = false;

@@ -47,7 +47,7 @@ public class GrowObject : MonoBehaviour
                     }else{
                         // Past model_change_at, this object is replaced by end_model instead of
                         // growing.
-                        GameObject go = Instantiate(end_model,transform.position,transform.rotation);
+                        Instantiate(end_model,transform.position,transform.rotation);
                         Destroy(gameObject);
                     }
                 }else{

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,8 +32,6 @@ public class InventarioUI : MonoBehaviour
     public Image infoImage;
     private I18n I18nManager;
 
-    private static Dictionary<string, int> cd;
-    private static Dictionary<string, int> ce;
     void Start()
     {
         I18nManager = GameObject.Find("GameController").GetComponent<I18n>();

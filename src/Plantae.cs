@@ -37,7 +37,7 @@ public class Plantae : MonoBehaviour {
 
       // mass and layer
       new_obj.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePosition;
-      new_obj.transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
+      new_obj.transform.localScale = transform.localScale;
       new_obj.layer = LayerMask.NameToLayer("Default");
       new_obj.tag = "flora";
       new_obj.GetComponent<GrowObject>().enabled = true;

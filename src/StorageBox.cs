@@ -40,8 +40,8 @@ public class StorageBox : MonoBehaviour
         this.fp = GameObject.Find("FP");
         this.nw = this.fp.GetComponent<NaturalWalking>();
 
-        this.lwo_manager = GameObject.Find("GameController").gameObject.GetComponent<LWOManager>();
-        this.i18n = GameObject.Find("GameController").gameObject.GetComponent<I18n>();
+        this.lwo_manager = GameObject.Find("GameController").GetComponent<LWOManager>();
+        this.i18n = GameObject.Find("GameController").GetComponent<I18n>();
     }
 
     public void FijarVista(){
