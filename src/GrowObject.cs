@@ -32,18 +32,18 @@ public class GrowObject : MonoBehaviour
     public void Grow()
     {
         if(can_grow){
-            // The int overload of Range excludes the top, so each draw is 1..9 and index falls
+            // The int overload of Range excludes the top, so each draw is 1..9 and step falls
             // between 0.02 and 0.18.
             float first = UnityEngine.Random.Range(1,10);
             float second = UnityEngine.Random.Range(1,10);
-            float index = (first + second) / 100;
+            float step = (first + second) / 100;
             float actualSize = transform.localScale.x;
             // A step that would pass end_grow is still applied at once and growth stops, so the
             // final scale can exceed end_grow by up to 0.18.
-            if(actualSize + index <= end_grow){
+            if(actualSize + step <= end_grow){
                 if(can_model_change){
                     if(actualSize <= model_change_at){
-                        commitGrow(index);
+                        commitGrow(step);
                     }else{
                         // Past model_change_at, this object is replaced by end_model instead of
                         // growing.
@@ -51,13 +51,13 @@ public class GrowObject : MonoBehaviour
                         Destroy(gameObject);
                     }
                 }else{
-                    commitGrow(index);
+                    commitGrow(step);
                 }
 
                 
                 
             }else{
-                transform.localScale += new Vector3(index,index,index);
+                transform.localScale += new Vector3(step,step,step);
                 can_grow = false;
             }
         }else{
@@ -71,23 +71,22 @@ public class GrowObject : MonoBehaviour
     /// Carries the current damage over to the new size. Example: normal 100, scale 0.5, health 40
     /// gives a deficit of 10; the next scale 0.6 gives 60 - 10 = 50.
     /// </summary>
-    private void commitGrow(float index){
-        float to_actual_oxygen = 0f;
-        float next = transform.localScale.x+index;
-        StartCoroutine("growFakeAnim",index);
+    private void commitGrow(float step){
+        float next = transform.localScale.x+step;
+        StartCoroutine("growFakeAnim",step);
         float actual_health = normal_health  * transform.localScale.x;
-        to_actual_oxygen = actual_health - lwo.health;
+        float health_deficit = actual_health - lwo.health;
 
         float next_health = (normal_health * next);
         
-        lwo.health = (int)(next_health - to_actual_oxygen);
+        lwo.health = (int)(next_health - health_deficit);
     }
     /// <summary>
     /// Grows 0.001 per frame, so a 0.1 step takes about 100 frames.
     /// </summary>
-    private IEnumerator growFakeAnim(float index){
+    private IEnumerator growFakeAnim(float step){
         float from = this.transform.localScale.x;
-        float to = from+index;
+        float to = from+step;
         for (float i = from; i <= to; i+=0.001f)
         {
             transform.localScale = new Vector3(i,i,i);

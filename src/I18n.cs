@@ -58,8 +58,8 @@ public class I18n : MonoBehaviour
             if (txt != null)
             {
                 // Names must end in a 5-character suffix; shorter names make Substring throw.
-                string koid = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
-                txt.text = Get(koid);
+                string key = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
+                txt.text = Get(key);
             }
         }
         // The found-texts list is translated only when asked.
@@ -70,8 +70,8 @@ public class I18n : MonoBehaviour
                 // Found texts without the suffix are not translation keys and are left as they are.
                 if (txt != null && txt.name.EndsWith("_i18n"))
                 {
-                    string koid = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
-                    txt.text = Get(koid);
+                    string key = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
+                    txt.text = Get(key);
                 }
             }
         }
@@ -81,8 +81,8 @@ public class I18n : MonoBehaviour
     {
         foreach (Text txt in i18n_txt)
         {
-            string koid = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
-            txt.text = Get(koid, lang);
+            string key = txt.name.Substring(0, txt.name.Length - 5); // 5 es por el sufijo _i18n
+            txt.text = Get(key, lang);
         }
     }
 

@@ -145,22 +145,22 @@ public class InventorySystem : MonoBehaviour
         // the first empty slot is used.
         if (slot == null)
         {
-            Slot slot1 = FindSlot(item, item.quantity, Item.EqualsCriteria.equals_name);
+            Slot stack_slot = FindSlot(item, item.quantity, Item.EqualsCriteria.equals_name);
 
-            if (slot1 == null)
+            if (stack_slot == null)
             {
                 
                 //exclusively empty slot
-                Slot slot2 = FindSlot(null, item.quantity, Item.EqualsCriteria.equals_exactly);
+                Slot free_slot = FindSlot(null, item.quantity, Item.EqualsCriteria.equals_exactly);
 
-                if (slot2 != null)
+                if (free_slot != null)
                 {
-                    slot = slot2;
+                    slot = free_slot;
                 }
             }
             else
             {
-                slot = slot1;
+                slot = stack_slot;
             }
         }
 

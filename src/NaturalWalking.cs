@@ -26,11 +26,11 @@ public class NaturalWalking : MonoBehaviour
 
 	void Update ()
   {
-    float i = Input.acceleration.y;
+    float actual = Input.acceleration.y;
 
-    float dif = Mathf.Abs( i - ant );
+    float dif = Mathf.Abs( actual - ant );
 
-    ant = i;
+    ant = actual;
 
     if (dif >= diff_jump)
     {

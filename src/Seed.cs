@@ -36,13 +36,13 @@ public class Seed : MonoBehaviour
         if (UnityEngine.Random.Range(1, this.spawn_period + 1) == this.spawn_period)
         {
             // Spawned as a child of the seed, so the offsets below start from the seed's position.
-            GameObject lwo_old = GameObject.Instantiate(this.lwo, transform);
+            GameObject spawned = GameObject.Instantiate(this.lwo, transform);
 
             //Yendo para adelante
-            lwo_old.transform.position = lwo_old.transform.position + lwo_old.transform.forward*0.5f;
+            spawned.transform.position = spawned.transform.position + spawned.transform.forward*0.5f;
 
             //Yendo para arriba
-            lwo_old.transform.position = lwo_old.transform.position + lwo_old.transform.up * 2.0f;
+            spawned.transform.position = spawned.transform.position + spawned.transform.up * 2.0f;
 
             //Escala random.
             if (this.randomize_scale){
@@ -52,7 +52,7 @@ public class Seed : MonoBehaviour
                     (int) this.scale_limits.x,
                     (int)this.scale_limits.y + 1);
 
-                lwo_old.transform.localScale = new Vector3(
+                spawned.transform.localScale = new Vector3(
                     scale,
                     scale,
                     scale
