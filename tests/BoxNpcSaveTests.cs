@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 18, 19 and 21: the storage box, the NPC, save and load.</summary>
+/// <summary>The storage box, the NPC, save and load.</summary>
 public class BoxNpcSaveTests : GameTest
 {
     const string box_ui = "storage_box(Clone)/ui/background/";

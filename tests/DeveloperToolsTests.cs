@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 25: each developer tool once.</summary>
+/// <summary>Each developer tool once.</summary>
 public class DeveloperToolsTests : GameTest
 {
     [Fact]

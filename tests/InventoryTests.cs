@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10 and 11, and the stacking rules the pickup and crafting rest on.</summary>
+/// <summary>The inventory and crafting, and the stacking rules the pickup and crafting rest on.</summary>
 public class InventoryTests : GameTest
 {
 

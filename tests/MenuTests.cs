@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1-7, 22 and 24: the menu, the loading screen, pause, language and VR.</summary>
+/// <summary>The menu, the loading screen, pause, language and VR.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

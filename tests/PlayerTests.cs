@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8, 9, 13 and 23: movement, natural walking, metabolism and death, graphics settings.</summary>
+/// <summary>Movement, natural walking, metabolism and death, graphics settings.</summary>
 public class PlayerTests : GameTest
 {
     const float surface = Host.planet_radius + 0.5f;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Jobs 12, 14-17 and 20: harvesting, eating and drinking, day and night, plants, fire and arrows.</summary>
+/// <summary>Harvesting, eating and drinking, day and night, plants, fire and arrows.</summary>
 public class WorldTests : GameTest
 {
     readonly Transform fp;
