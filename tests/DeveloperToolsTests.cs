@@ -23,7 +23,9 @@ public class DeveloperToolsTests : GameTest
         Assert.Contains("oxygen state 1 count 1", log.ToString());
         var rock = Find("rock").transform;
         Quaternion yaw = rock.rotation;
-        Do("key R", "key X");
+        Do("key R");
+        // A yaw draw of 0 is possible and leaves the rock as it was, so X is pressed again then.
+        for (int i = 0; i < 3 && rock.rotation.eulerAngles == yaw.eulerAngles; i++) Do("key X");
         Assert.NotEqual(Vector3.one, rock.localScale);
         Assert.NotEqual(yaw.eulerAngles, rock.rotation.eulerAngles);
         Do("key Y", "wait 0.02");
